@@ -35,7 +35,7 @@ namespace WFS
 		{
 			//Custom InstallUIを使うとこのメソッドは呼ばれない
 			//シリアル入力ダイアログ表示
-			Form1 f = new Form1();
+			SerialForm.Form1 f = new SerialForm.Form1();
 			f.ShowDialog();
 
 			//ユーザーがOKボタンをクリックしてるか調べる
