@@ -294,7 +294,7 @@ namespace WFS
 						if((int)Session["CopyCutFlag"] > 0)//コピーフラグが1以上
 						{
 							Session.Remove("CopyPath");
-							Session.Remove("FFCCFL");
+							Session.Remove("FFCCFlag");
 							Session.Remove("Paste");
 						}
 						Server.Transfer("wfsmain1.aspx");

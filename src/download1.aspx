@@ -1,0 +1,1 @@
+<%@ Page language="c#" Inherits="WFS.download1" AutoEventWireup="false" %>

@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace WFS.Tests
+{
+	/// <summary>The frameset, the tree, the file list and the file operations.</summary>
+	[Collection("site")]
+	public class PagesTests
+	{
+		private readonly Site site;
+		private readonly Browser browser;
+
+		public PagesTests(Site site)
+		{
+			this.site = site;
+			browser = new Browser(site);
+		}
+
+		private string Top(string path) => site.PathOf("Top/" + path);
+
+		private static Dictionary<string, string> Name(string name) => new Dictionary<string, string> { ["TextBox2"] = name };
+
+		/// <summary>From the root folder: the item menu of target, one of its buttons, then Yes.</summary>
+		private Page Command(string type, string target, string button, Dictionary<string, string> fields = null)
+		{
+			browser.Get("wfsmain1.aspx?target=/");
+			Page question = browser.Click(browser.Get("wfsmenu1.aspx?type=" + type + "&target=" + target), button, true);
+			return browser.Click(question, "ImageButton1", true, fields);
+		}
+
+		[Fact]
+		public void EntryIsTheFramesetAndLogsTheLogin()
+		{
+			Page entry = browser.Get("index1.aspx");
+
+			Assert.Contains("src=\"wfshead1.aspx\"", entry.Text);
+			Assert.Contains("src=\"wfsmain1.aspx\"", browser.Get("index2.aspx").Text);
+			Assert.Contains(":Login :IP 127.0.0.1", File.ReadAllText(site.PathOf("log/" + DateTime.Now.ToString("yyyyMM") + ".log")));
+		}
+
+		[Fact]
+		public void TreeLinksEveryFolderAndShowsTheTrialAndSpeed()
+		{
+			Directory.CreateDirectory(Top("tree/leaf"));
+
+			string tree = browser.Get("wfstree1.aspx").Text;
+
+			Assert.Contains("href=\"wfsmain1.aspx?target=/tree\" target=\"wfsmain\"", tree);
+			Assert.Contains("href=\"wfsmain1.aspx?target=/tree/leaf\" target=\"wfsmain\"", tree);
+			Assert.Contains("試用版", tree);
+			Assert.Contains("速度制限：1KByte/s", tree);
+		}
+
+		[Fact]
+		public void FileListOpensGoesUpJumpsAndSorts()
+		{
+			Directory.CreateDirectory(Top("list/sub"));
+			File.WriteAllText(Top("list/small.txt"), "1");
+			File.WriteAllText(Top("list/large.txt"), "12345");
+
+			Page list = browser.Get("wfsmain1.aspx?target=list");
+			Assert.Equal("/list", list.Box("TextBox1"));
+			Assert.Contains("src=\"img/txt.gif\" border=0>large.txt</a>", list.Text);
+			Assert.Contains(">5 B<", list.Text);
+			Assert.Equal("/list/sub", browser.Get("wfsmain1.aspx?target=sub").Box("TextBox1"));
+			Assert.Equal("/list", browser.Get("wfsmain1.aspx?target=..").Box("TextBox1"));
+			Assert.Equal("/list/sub", browser.Get("wfsmain1.aspx?target=/list/sub").Box("TextBox1"));
+			Assert.Equal("/list/none は見つかりませんでした。", browser.Get("wfsmain1.aspx?target=/list/none").Box("TextBox1"));
+
+			browser.Get("wfsmain1.aspx?target=/list");
+			string descending = browser.Get("wfsmain1.aspx?sorykey=RealSize DESC").Text;
+			Assert.True(descending.IndexOf("data=\"large.txt\"") < descending.IndexOf("data=\"small.txt\""));
+			string ascending = browser.Get("wfsmain1.aspx?sorykey=RealSize ASC").Text;
+			Assert.True(ascending.IndexOf("data=\"small.txt\"") < ascending.IndexOf("data=\"large.txt\""));
+		}
+
+		[Fact]
+		public void HeaderGoesToTheParentAndTheRoot()
+		{
+			Directory.CreateDirectory(Top("head/sub"));
+			browser.Get("wfsmain1.aspx?target=/head/sub");
+			Page header = browser.Get("wfshead1.aspx");
+
+			Assert.Equal("/head", browser.Click(header, "ImageButton3", true).Box("TextBox1"));
+			Assert.Equal("/", browser.Click(header, "ImageButton5", true).Box("TextBox1"));
+		}
+
+		[Fact]
+		public void ItemMenuShowsPropertiesAndOnlyTheButtonsThatApply()
+		{
+			Directory.CreateDirectory(Top("menu"));
+			File.WriteAllText(Top("menu.txt"), "menu");
+
+			Page root = browser.Get("wfsmenu1.aspx?type=folder&target=");
+			foreach (string hidden in new[] { "ImageButton4", "ImageButton5", "ImageButton6", "ImageButton7", "ImageButton8", "ImageButton9" })
+				Assert.DoesNotContain("name=\"" + hidden + "\"", root.Text);
+			Page folder = browser.Get("wfsmenu1.aspx?type=folder&target=menu");
+			Assert.Contains("フォルダー名   : /menu", folder.Box("TextBox1"));
+			Assert.Contains("name=\"ImageButton4\"", folder.Text);
+			Assert.DoesNotContain("name=\"ImageButton7\"", folder.Text);
+			Page file = browser.Get("wfsmenu1.aspx?type=file&target=menu.txt");
+			Assert.Contains("容  量       : 4 Byte", file.Box("TextBox1"));
+			Assert.Contains("name=\"ImageButton9\"", file.Text);
+
+			Command("file", "menu.txt", "ImageButton6");
+			Assert.Contains("name=\"ImageButton7\"", browser.Get("wfsmenu1.aspx?type=folder&target=menu").Text);
+		}
+
+		[Fact]
+		public void CommandsCreateRenameAndDelete()
+		{
+			Directory.CreateDirectory(Top("made"));
+			File.WriteAllText(Top("old.txt"), "old");
+
+			Command("folder", "made", "ImageButton3", Name("a:b"));
+			Assert.True(Directory.Exists(Top("made/a_b")));
+			Command("file", "old.txt", "ImageButton8", Name("new.txt"));
+			Assert.True(File.Exists(Top("new.txt")) && !File.Exists(Top("old.txt")));
+			Command("folder", "made", "ImageButton8", Name("renamed"));
+			Assert.True(Directory.Exists(Top("renamed/a_b")));
+			Command("file", "new.txt", "ImageButton4");
+			Assert.False(File.Exists(Top("new.txt")));
+			Command("folder", "renamed", "ImageButton4");
+			Assert.False(Directory.Exists(Top("renamed")));
+		}
+
+		[Fact]
+		public void CopiedFilesAndCutFoldersArePasted()
+		{
+			Directory.CreateDirectory(Top("into"));
+			Directory.CreateDirectory(Top("moved/inner"));
+			File.WriteAllText(Top("copied.txt"), "copied");
+
+			Command("file", "copied.txt", "ImageButton6");
+			Command("folder", "into", "ImageButton7");
+			Assert.Equal("copied", File.ReadAllText(Top("into/copied.txt")));
+			Assert.True(File.Exists(Top("copied.txt")));
+
+			Command("folder", "moved", "ImageButton5");
+			Command("folder", "into", "ImageButton7");
+			Assert.True(Directory.Exists(Top("into/moved/inner")));
+			Assert.False(Directory.Exists(Top("moved")));
+		}
+
+		[Fact]
+		public void PasteWithNothingReadyAndNoGoBack()
+		{
+			Page paste = browser.Click(browser.Get("context1.aspx?act=Paste&type=folder&target="), "ImageButton1", true);
+			Assert.StartsWith("貼付けを行う前に、切取り（またはコピー）を行い", paste.Box("TextBox1"));
+
+			File.WriteAllText(Top("kept.txt"), "kept");
+			Page question = browser.Click(browser.Get("wfsmenu1.aspx?type=file&target=kept.txt"), "ImageButton4", true);
+			Page menu = browser.Click(question, "ImageButton2", true);
+			Assert.Contains("ファイル名   : /kept.txt", menu.Box("TextBox1"));
+			Assert.True(File.Exists(Top("kept.txt")));
+		}
+
+		[Fact]
+		public void ContextMenuDeleteAsksThenDeletes()
+		{
+			File.WriteAllText(Top("context.txt"), "context");
+
+			Assert.Contains("act=Delete&type=file&target=context.txt", browser.Get("context1.aspx?type=file&target=context.txt").Text);
+			Page question = browser.Get("context1.aspx?act=Delete&type=file&target=context.txt");
+			Assert.Contains("/context.txt（ファイル）を削除して良いですか？", question.Box("TextBox1"));
+			browser.Click(question, "ImageButton1", true);
+			Assert.False(File.Exists(Top("context.txt")));
+		}
+
+		[Fact]
+		public void DownloadSendsTheFileOrTheCodesMessage()
+		{
+			File.WriteAllText(Top("down.txt"), "down");
+
+			Page download = browser.Get("download1.aspx?target=down.txt");
+			Assert.Equal("down", download.Text);
+			Assert.Equal("attachment; filename=down.txt", string.Join("", download.Response.Content.Headers.GetValues("content-disposition")));
+			Assert.StartsWith("目的のファイルは利用できないファイル名です。", browser.Get("download1.aspx?target=none.txt").Text);
+		}
+
+		[Fact]
+		public void DownloadPageShowsTheFileAndDownloadsOrGoesBack()
+		{
+			File.WriteAllText(Top("page.txt"), "page");
+
+			Page page = browser.Click(browser.Get("wfsmenu1.aspx?type=file&target=page.txt"), "ImageButton9", true);
+			Assert.Contains("容  量       : 4 Byte", page.Box("TextBox2"));
+			Assert.Contains("最終保存日時 : " + File.GetLastWriteTime(Top("page.txt")).ToString("yyyy/MM/dd H:mm:ss"), page.Box("TextBox2"));
+			Assert.Equal("page", browser.Click(page, "ImageButton2", true).Text);
+			Assert.Contains("id=\"DataGrid1\"", browser.Click(page, "ImageButton1", true).Text);
+		}
+	}
+}
