@@ -91,7 +91,7 @@ namespace WFS
 
 			try
 			{
-				DirectoryInfo toppath = new DirectoryInfo( Server.MapPath("./Skin/") );
+				DirectoryInfo toppath = new DirectoryInfo( Server.MapPath("./skin/") );
 
 				FileInfo[] files = toppath.GetFiles();
 			
