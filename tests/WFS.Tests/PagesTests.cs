@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using Xunit;
 
 namespace WFS.Tests
@@ -190,6 +191,25 @@ namespace WFS.Tests
 			Assert.Contains("最終保存日時 : " + File.GetLastWriteTime(Top("page.txt")).ToString("yyyy/MM/dd H:mm:ss"), page.Box("TextBox2"));
 			Assert.Equal("page", browser.Click(page, "ImageButton2", true).Text);
 			Assert.Contains("id=\"DataGrid1\"", browser.Click(page, "ImageButton1", true).Text);
+		}
+
+		[Fact]
+		public void CompressedDownloadZipsTheFileWithoutItsFolders()
+		{
+			Directory.CreateDirectory(Top("zip"));
+			File.WriteAllText(Top("zip/packed file.txt"), "packed");
+			File.WriteAllText(Top("zip/packed.zip"), "zip");
+			browser.Get("wfsmain1.aspx?target=/zip");
+			Assert.DoesNotContain("name=\"ImageButton3\"", browser.Get("ArcDownload1.aspx?target=packed.zip").Text);
+
+			Page zip = browser.Click(browser.Get("ArcDownload1.aspx?target=packed file.txt"), "ImageButton3", true);
+
+			Assert.Equal("application/x-zip-compressed", zip.Response.Content.Headers.ContentType.MediaType);
+			Assert.Equal("attachment; filename=packed file.zip", string.Join("", zip.Response.Content.Headers.GetValues("content-disposition")));
+			using var archive = new ZipArchive(new MemoryStream(zip.Body));
+			Assert.Equal("packed file.txt", Assert.Single(archive.Entries).FullName);
+			Assert.Equal("packed", new StreamReader(archive.Entries[0].Open()).ReadToEnd());
+			Assert.True(File.Exists(site.PathOf("tempzip/packed file.zip")));
 		}
 	}
 }
