@@ -85,7 +85,7 @@ namespace SerialForm
 			this.Controls.Add(this.button2);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.Name = "Form1";
-			this.Text = "WFS Setup - シリアル番号";
+			this.Text = "WFS Setup - Serial Number";
 			this.ResumeLayout(false);
 		}
 		#endregion

@@ -10,7 +10,7 @@ namespace SerialForm
 			this.label1.Text = "インストール先フォルダを確認してください。";
 			this.textBox1.Text = path;
 			this.Name = "Form2";
-			this.Text = "WFS Setup - インストール先フォルダ";
+			this.Text = "WFS Setup - Install Folder";
 		}
 	}
 }

@@ -7,6 +7,9 @@ using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
+// the site's start command builds src/ while the installer test runs its WFS.dll: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WFS.Tests
 {
 	/// <summary>
