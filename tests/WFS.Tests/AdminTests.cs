@@ -5,15 +5,10 @@ using Xunit;
 namespace WFS.Tests
 {
 	[Collection("site")]
-	public class AdminTests
+	public class AdminTests : SiteTest
 	{
-		private readonly Site site;
-		private readonly Browser browser;
-
-		public AdminTests(Site site)
+		public AdminTests(Site site) : base(site)
 		{
-			this.site = site;
-			browser = new Browser(site);
 			browser.Get("wfsmain1.aspx");
 		}
 

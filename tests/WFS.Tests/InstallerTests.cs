@@ -18,12 +18,14 @@ namespace WFS.Tests
 			while (File.Exists("/tmp/.X11-unix/X" + number) || File.Exists("/tmp/.X" + number + "-lock"))
 				number++;
 			display = ":" + number;
-			xvfb = Process.Start(new ProcessStartInfo("Xvfb", display + " -screen 0 1024x768x24") { RedirectStandardError = true });
+			// -noreset: without it the server resets when one installutil leaves, and the next cannot connect
+			xvfb = Process.Start(new ProcessStartInfo("Xvfb", display + " -noreset -screen 0 1024x768x24") { RedirectStandardError = true });
+			Until(() => File.Exists("/tmp/.X11-unix/X" + number) ? "up" : "", "Xvfb " + display);
 		}
 
 		public void Dispose()
 		{
-			xvfb.Kill();
+			Process.Start("kill", xvfb.Id.ToString()).WaitForExit();
 			xvfb.WaitForExit();
 		}
 
@@ -41,40 +43,63 @@ namespace WFS.Tests
 
 		private string Window(string title) => Run("xdotool", "search", "--onlyvisible", "--name", title).Split('\n')[0];
 
-		/// <summary>Runs installutil; answers the serial dialog with serialKey, the folder dialog with Return and each message box with Return.</summary>
-		private string Install(string serialKey, params string[] args)
+		private static string Until(Func<string> found, string what)
+		{
+			for (DateTime until = DateTime.Now.AddMinutes(1); ; Thread.Sleep(200))
+			{
+				string result = found();
+				if (result != "")
+					return result;
+				Assert.True(DateTime.Now < until, "no " + what);
+			}
+		}
+
+		/// <summary>Waits for the window with this title, types text into it, presses key, and waits until it is gone.</summary>
+		private void Answer(string title, string key, string text = null)
+		{
+			string window = Until(() => Window(title), title);
+			if (text != null)
+				Run("xdotool", "windowfocus", "--sync", window, "type", text);
+			Run("xdotool", "windowfocus", "--sync", window, "key", key);
+			Until(() => Window(title) == "" ? "gone" : "", "end of " + title);
+		}
+
+		private Process Installutil(params string[] args)
 		{
 			var start = new ProcessStartInfo(Path.Combine(Site.Repo, "stubs/installutil/installutil")) { RedirectStandardOutput = true };
 			foreach (string arg in args)
 				start.ArgumentList.Add(arg);
 			start.ArgumentList.Add(Path.Combine(Site.Repo, "src/bin/WFS.dll"));
 			start.Environment["DISPLAY"] = display;
-			using Process installutil = Process.Start(start);
-			var output = installutil.StandardOutput.ReadToEndAsync();
-			for (DateTime until = DateTime.Now.AddMinutes(2); !installutil.HasExited; Thread.Sleep(300))
-			{
-				Assert.True(DateTime.Now < until, "installutil did not end");
-				string serial = Window("^WFS Setup - Serial Number$"), folder = Window("^WFS Setup - Install Folder$");
-				string window = serial != "" ? serial : folder != "" ? folder : Window("^OK$");
-				if (window == "")
-					continue;
-				if (serial != "")
-					Run("xdotool", "windowfocus", "--sync", window, "type", "ABC-123");
-				Run("xdotool", "windowfocus", "--sync", window, "key", serial != "" ? serialKey : "Return");
-			}
-			return output.Result;
+			return Process.Start(start);
+		}
+
+		private static string Output(Process installutil)
+		{
+			string output = installutil.StandardOutput.ReadToEnd();
+			installutil.WaitForExit();
+			return output;
 		}
 
 		[Fact]
 		public void OkInstallsCancelRollsBackAndUninstallRuns()
 		{
-			Assert.Contains("Installed: WFS.Installer1", Install("Return", "/path=/tmp/wfs install"));
+			Process install = Installutil("/path=/tmp/wfs install");
+			Answer("^WFS Setup - Serial Number$", "Return", "ABC-123");
+			Answer("^WFS Setup - Install Folder$", "Return");
+			Answer("^OK$", "Return");
+			Assert.Contains("Installed: WFS.Installer1", Output(install));
 
-			string cancelled = Install("Escape", "/path=/tmp/wfs install");
+			Process cancel = Installutil("/path=/tmp/wfs install");
+			Answer("^WFS Setup - Serial Number$", "Escape");
+			Answer("^OK$", "Return");
+			string cancelled = Output(cancel);
 			Assert.Contains("Install failed: WFS.Installer1: インストールを中断します。", cancelled);
 			Assert.Contains("Rolled back: WFS.Installer1", cancelled);
 
-			Assert.Contains("Uninstalled: WFS.Installer1", Install("Return", "/u"));
+			Process uninstall = Installutil("/u");
+			Answer("^OK$", "Return");
+			Assert.Contains("Uninstalled: WFS.Installer1", Output(uninstall));
 		}
 	}
 }

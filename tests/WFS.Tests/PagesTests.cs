@@ -8,16 +8,9 @@ namespace WFS.Tests
 {
 	/// <summary>The frameset, the tree, the file list and the file operations.</summary>
 	[Collection("site")]
-	public class PagesTests
+	public class PagesTests : SiteTest
 	{
-		private readonly Site site;
-		private readonly Browser browser;
-
-		public PagesTests(Site site)
-		{
-			this.site = site;
-			browser = new Browser(site);
-		}
+		public PagesTests(Site site) : base(site) { }
 
 		private string Top(string path) => site.PathOf("Top/" + path);
 

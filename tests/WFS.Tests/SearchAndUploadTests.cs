@@ -6,15 +6,10 @@ using Xunit;
 namespace WFS.Tests
 {
 	[Collection("site")]
-	public class SearchAndUploadTests
+	public class SearchAndUploadTests : SiteTest
 	{
-		private readonly Site site;
-		private readonly Browser browser;
-
-		public SearchAndUploadTests(Site site)
+		public SearchAndUploadTests(Site site) : base(site)
 		{
-			this.site = site;
-			browser = new Browser(site);
 			browser.Get("wfsmain1.aspx");
 		}
 

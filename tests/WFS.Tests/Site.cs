@@ -107,4 +107,17 @@ namespace WFS.Tests
 
 	[CollectionDefinition("site")]
 	public class SiteCollection : ICollectionFixture<Site> { }
+
+	/// <summary>A test of the running site, each with a new session.</summary>
+	public abstract class SiteTest
+	{
+		protected readonly Site site;
+		protected readonly Browser browser;
+
+		protected SiteTest(Site site)
+		{
+			this.site = site;
+			browser = new Browser(site);
+		}
+	}
 }
