@@ -151,6 +151,7 @@ namespace WFS
 					datetimeMark = DateTime.Now;
 				}else{
 					System.Threading.Thread.Sleep(1000);
+					datetimeMark = DateTime.Now;
 				}
 
 				if((fileLength - bytesize*index) < bytesize){
@@ -179,18 +180,18 @@ namespace WFS
 				//読込ファイルのFileInfo
 				FileInfo fileinfo = new FileInfo(zipfilename);
 
-				string zipname = Server.MapPath("./tempzip/") + fileinfo.Name.ToString();	//tempのファイル名
+				string zipname = Server.MapPath("./tempzip/") + Guid.NewGuid().ToString() + ".zip";	//tempのファイル名（ダウンロードごとに別の名前）
 
 				string result = ZipUtility.ZipArchive(zipname , PathCS.FullPath(RootPath , VirtualPath));
 
 				//tempZipファイルのFileInfo
-				FileInfo sourceFileinfo = new FileInfo(Server.MapPath("./tempzip/") + fileinfo.Name.ToString());
+				FileInfo sourceFileinfo = new FileInfo(zipname);
 
 				if(sourceFileinfo.Exists){
 					Response.Clear();
 					Response.BufferOutput = false;
 					Response.ContentType = "application/x-zip-compressed";
-					Response.AddHeader("content-disposition", "attachment; filename="+ System.Web.HttpUtility.UrlEncode(sourceFileinfo.Name).Replace("+"," "));
+					Response.AddHeader("content-disposition", "attachment; filename="+ System.Web.HttpUtility.UrlEncode(fileinfo.Name).Replace("+"," "));
 
 					long fileLength = sourceFileinfo.Length;
 					long bytesize = (int)Session["DownSpeed"];
@@ -204,6 +205,7 @@ namespace WFS
 							datetimeMark = DateTime.Now;
 						}else{
 							System.Threading.Thread.Sleep(1000);
+							datetimeMark = DateTime.Now;
 						}
 
 						if((fileLength - bytesize*index) < bytesize){
@@ -213,6 +215,7 @@ namespace WFS
 						}
 						Response.WriteFile(sourceFileinfo.FullName, index*bytesize, getsize); // getsize Byte 出力
 					}
+					sourceFileinfo.Delete();	//送り終えたtempファイルは消す
 				}else{
 					Response.Write("目的のファイルは利用できないファイル名です。<br>管理者へお問い合わせください。<br>");
 					Response.Write("使用禁止文字<br>\\/:*?\"<>+");

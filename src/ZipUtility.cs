@@ -125,6 +125,10 @@ namespace WFS
             
 			// アクセスを行う
 			long res = Zip(IntPtr.Zero, "-rSju " + archiveFile + " " + FileName, output, 512);
+			if(res != 0)
+			{
+				throw new ApplicationException("書庫の作成に失敗しました。\r\n\r\n" + output.ToString());
+			}
 
 			return output.ToString();
 		}

@@ -49,6 +49,7 @@ namespace WFS
 						datetimeMark = DateTime.Now;
 					}else{
 						System.Threading.Thread.Sleep(1000);
+						datetimeMark = DateTime.Now;
 					}
 
 					if((fileLength - bytesize*index) < bytesize){

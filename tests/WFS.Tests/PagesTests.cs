@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using Xunit;
@@ -172,6 +173,11 @@ namespace WFS.Tests
 			Assert.Equal("down", download.Text);
 			Assert.Equal("attachment; filename=down.txt", string.Join("", download.Response.Content.Headers.GetValues("content-disposition")));
 			Assert.StartsWith("目的のファイルは利用できないファイル名です。", browser.Get("download1.aspx?target=none.txt").Text);
+			// three chunks of the session's 1000 bytes a second: one a second
+			File.WriteAllText(Top("slow.txt"), new string('s', 2500));
+			Stopwatch watch = Stopwatch.StartNew();
+			Assert.Equal(2500, browser.Get("download1.aspx?target=slow.txt").Body.Length);
+			Assert.True(watch.Elapsed.TotalSeconds >= 2.5, "took " + watch.Elapsed);
 		}
 
 		[Fact]
@@ -202,7 +208,12 @@ namespace WFS.Tests
 			using var archive = new ZipArchive(new MemoryStream(zip.Body));
 			Assert.Equal("packed file.txt", Assert.Single(archive.Entries).FullName);
 			Assert.Equal("packed", new StreamReader(archive.Entries[0].Open()).ReadToEnd());
-			Assert.True(File.Exists(site.PathOf("tempzip/packed file.zip")));
+
+			File.WriteAllText(Top("zip/packed file.csv"), "csv");
+			Page other = browser.Click(browser.Get("ArcDownload1.aspx?target=packed file.csv"), "ImageButton3", true);
+			using var second = new ZipArchive(new MemoryStream(other.Body));
+			Assert.Equal("packed file.csv", Assert.Single(second.Entries).FullName);
+			Assert.Empty(Directory.GetFiles(site.PathOf("tempzip")));
 		}
 	}
 }
