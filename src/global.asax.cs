@@ -93,7 +93,9 @@ namespace WFS{
 
 			try{
 				if( !System.IO.Directory.Exists(absolutePath) ){System.IO.Directory.CreateDirectory(absolutePath);}
-			}catch{}
+			}catch{
+				throw new ApplicationException(extra + "フォルダを作成できません。アクセス権を設定してください。");
+			}
 
 
 			//ログフォルダ作成

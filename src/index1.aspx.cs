@@ -16,18 +16,18 @@ namespace WFS {
 			PathCS = new path1();
 
 			//接続者の情報取得
-			IPHostEntry	result   = Dns.GetHostByAddress(Request.UserHostAddress);
+			IPHostEntry	result   = PathCS.GetHostByAddress(Request.UserHostAddress);
 			DateTime dt = System.DateTime.Now;
 
 			//ログファイル名生成
 			string savepass, data;
-			savepass = dt.Date.ToString().Substring(0,7).Replace("/","");	//yyyymmフォーマット
+			savepass = dt.ToString("yyyyMM", System.Globalization.CultureInfo.InvariantCulture);	//yyyymmフォーマット
 
 			//データ生成
 			data = ":Login :IP " + Request.UserHostAddress + " :UserHost " + result.HostName + " :UserAgent " + Request.UserAgent;
 
 			//ログ出力
-			PathCS.RecLog(Server.MapPath("./log/").ToString() + savepass + ".log",":"+dt.Date.ToString().Substring(0,10)+" "+ dt.TimeOfDay.ToString().Substring(0,8) + " " + data);
+			PathCS.RecLog(Server.MapPath("./log/").ToString() + savepass + ".log",":"+dt.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)+" "+ dt.TimeOfDay.ToString().Substring(0,8) + " " + data);
 		}
 
 		#region Web フォーム デザイナで生成されたコード

@@ -148,6 +148,21 @@ namespace WFS{
 
 
 
+		/// <summary>
+		/// 接続者のホスト名を得る。逆引きできないアドレスは、そのアドレスをホスト名にする
+		/// </summary>
+		public System.Net.IPHostEntry GetHostByAddress(string address){
+			try{
+				return System.Net.Dns.GetHostByAddress(address);
+			}catch{
+				System.Net.IPHostEntry entry = new System.Net.IPHostEntry();
+				entry.HostName = address;
+				return entry;
+			}
+		}
+
+
+
 		public void RecLog(string savepath , string str){
 			//注意1.ログフォルダのWindowsアクセス権限をUSERから読み書きフルコンＴロールにしておく
 

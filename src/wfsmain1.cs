@@ -101,9 +101,9 @@ namespace WFS
 				CreateDataList(PathCS.FullPath(RootPath,VirtualPath));
 				TextBox1.Text = this.VirtualPath;
 			}else{
-				CreateDataList(RootPath);
 				TextBox1.Text = this.VirtualPath + " は見つかりませんでした。";
 				this.VirtualPath = "/";
+				CreateDataList(RootPath);
 			}
 	
 			//新たに生成したパスをセッション変数に格納する
@@ -142,7 +142,7 @@ namespace WFS
 			dt1.Columns.Add("Name", System.Type.GetType("System.String"));
 			dt1.Columns.Add("RealName", System.Type.GetType("System.String"));
 			dt1.Columns.Add("Size", System.Type.GetType("System.String"));
-			dt1.Columns.Add("RealSize", System.Type.GetType("System.Int32"));
+			dt1.Columns.Add("RealSize", System.Type.GetType("System.Int64"));
 			dt1.Columns.Add("Date", System.Type.GetType("System.String"));
 			dt1.Columns.Add("RealDate", System.Type.GetType("System.DateTime"));
 
@@ -221,8 +221,8 @@ namespace WFS
 
 					DataRowCollection rows = dt1.Rows;
 						rows.Add(new object[]{
-												 "<a href=\"wfsmenu1.aspx?type=folder&target=" + dir.Name + "\" id=\"" + conid + "m\"><img src=\"img/foldermenu.gif\" border=0></a>"
-												,"<a href=\"wfsmain1.aspx?target=" + dir.Name + "\" ftype=\"folder\" id=\"" + conid + "\" data=\"" + dir.Name + "\" onMouseover=\"status='" + dir.Name + "';this.style.background='#bbbbbb';return true\" onmouseout=\"this.style.background='';status=''\" style=\"FONT-SIZE: " + (string)Session["FontSize"] + "\"><img src=\"img/folder16.gif\" id=\"i" + conid.ToString() + "\">" + dir.Name + "</a>" + newMes
+												 "<a href=\"wfsmenu1.aspx?type=folder&target=" + HttpUtility.UrlEncode(dir.Name) + "\" id=\"" + conid + "m\"><img src=\"img/foldermenu.gif\" border=0></a>"
+												,"<a href=\"wfsmain1.aspx?target=" + HttpUtility.UrlEncode(dir.Name) + "\" ftype=\"folder\" id=\"" + conid + "\" data=\"" + HttpUtility.HtmlEncode(dir.Name) + "\" onMouseover=\"status='" + wfstree1.EncodeStatusText(dir.Name) + "';this.style.background='#bbbbbb';return true\" onmouseout=\"this.style.background='';status=''\" style=\"FONT-SIZE: " + (string)Session["FontSize"] + "\"><img src=\"img/folder16.gif\" id=\"i" + conid.ToString() + "\">" + HttpUtility.HtmlEncode(dir.Name) + "</a>" + newMes
 												,dir.Name
 												,"<FONT style=\"FONT-SIZE: " + (string)Session["FontSize"] + "\">&nbsp;</font>"
 												,0
@@ -299,8 +299,8 @@ namespace WFS
 
 						DataRowCollection rows = dt2.Rows;
 						rows.Add(new object[]{
-												 "<a href=\"wfsmenu1.aspx?type=file&target=" + files[i].Name + "\" id=" + conid + "m><img src=\"img/filemenu.gif\" border=0></a>"
-												,"<a id=" + conid + " ftype=\"file\" data=\"" + files[i].Name + "\" href=\"download1.aspx?target=" + files[i].Name + "\" onMouseover=\"status='" + files[i].Name + "';this.style.background='#bbbbbb';return true\" onmouseout=\"this.style.background='';status=''\" style=\"FONT-SIZE: " + (string)Session["FontSize"] + "\">" + ResponseIcon(files[i].Extension) + files[i].Name + "</a>" + newMes
+												 "<a href=\"wfsmenu1.aspx?type=file&target=" + HttpUtility.UrlEncode(files[i].Name) + "\" id=" + conid + "m><img src=\"img/filemenu.gif\" border=0></a>"
+												,"<a id=" + conid + " ftype=\"file\" data=\"" + HttpUtility.HtmlEncode(files[i].Name) + "\" href=\"download1.aspx?target=" + HttpUtility.UrlEncode(files[i].Name) + "\" onMouseover=\"status='" + wfstree1.EncodeStatusText(files[i].Name) + "';this.style.background='#bbbbbb';return true\" onmouseout=\"this.style.background='';status=''\" style=\"FONT-SIZE: " + (string)Session["FontSize"] + "\">" + ResponseIcon(files[i].Extension) + HttpUtility.HtmlEncode(files[i].Name) + "</a>" + newMes
 												,files[i].Name
 												,"<FONT style=\"FONT-SIZE: " + (string)Session["FontSize"] + "\">" + strOut + "</font>"
 												,files[i].Length

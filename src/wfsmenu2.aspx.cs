@@ -164,6 +164,10 @@ namespace WFS
 		//貼り付け
 		private void Paste(string sourceDirName,string destDirName,int fl)
 		{
+			if(destDirName.StartsWith(sourceDirName + Path.DirectorySeparatorChar))//コピー元の中へは貼り付けない
+			{
+				throw new System.ApplicationException("貼付け先は、コピー元のフォルダの中です。");
+			}
 			try
 			{
 				if((string)Session["FFCCFlag"] == "file")
@@ -264,7 +268,8 @@ namespace WFS
 			{
 				case "DeleteFolder":
 					DeleteFolder(PathCS.FullPath(RootPath,VirtualPath));
-					Server.Transfer("wfsmain1.aspx?target=");
+					if(!Directory.Exists(PathCS.FullPath(RootPath,VirtualPath)))//失敗したらエラーを表示したままにする
+						Server.Transfer("wfsmain1.aspx?target=");
 					break;
 				case "CopyFolder":
 					Session["CopyPath"] = PathCS.FullPath(RootPath,VirtualPath);
@@ -275,12 +280,14 @@ namespace WFS
 				case "NameFolder":
 					TextBox2.Text = Regex.Replace(TextBox2.Text, @"[\\/:*?""<>+]", "_");
 					NameFolder(PathCS.FullPath(RootPath,VirtualPath),TextBox2.Text);
-					Server.Transfer("wfsmain1.aspx?target=..");
+					if(!Directory.Exists(PathCS.FullPath(RootPath,VirtualPath)))
+						Server.Transfer("wfsmain1.aspx?target=..");
 					break;
 				case "CreateFolder":
 					TextBox2.Text = Regex.Replace(TextBox2.Text, @"[\\/:*?""<>+]", "_");
 					CreateFolder(PathCS.FullPath(RootPath,VirtualPath),TextBox2.Text);
-					Server.Transfer("wfsmenu1.aspx");
+					if(Directory.Exists(PathCS.FullPath(RootPath,VirtualPath) + Path.DirectorySeparatorChar + TextBox2.Text))
+						Server.Transfer("wfsmenu1.aspx");
 					break;
 				case "Upload":
 					Server.Transfer("upload1.aspx");
@@ -299,11 +306,11 @@ namespace WFS
 						}
 						Server.Transfer("wfsmain1.aspx");
 					}
-					catch
+					catch(Exception x)
 					{
 						ImageButton1.Visible = false;
 						Label1.Visible = false;
-						TextBox1.Text = "貼付けを行う前に、切取り（またはコピー）を行い、貼付けの準備をしてください。\r\nNOをクリックして戻って下さい。";	
+						TextBox1.Text = (x is ApplicationException ? x.Message : "貼付けを行う前に、切取り（またはコピー）を行い、貼付けの準備をしてください。") + "\r\nNOをクリックして戻って下さい。";	
 					}
 					break;
 				case "CutFolder":
@@ -315,8 +322,11 @@ namespace WFS
 					break;
 				case "DeleteFile":
 					DeleteFile(PathCS.FullPath(RootPath,VirtualPath));
-					Server.Transfer("wfsmain1.aspx?target=");
-					Response.End();
+					if(!File.Exists(PathCS.FullPath(RootPath,VirtualPath)))
+					{
+						Server.Transfer("wfsmain1.aspx?target=");
+						Response.End();
+					}
 					break;
 				case "CopyFile":
 					Session["CopyPath"] = PathCS.FullPath(RootPath,VirtualPath);
@@ -327,7 +337,8 @@ namespace WFS
 				case "NameFile":
 					TextBox2.Text = Regex.Replace(TextBox2.Text, @"[\\/:*?""<>+]", "_");
 					NameFile(PathCS.FullPath(RootPath,VirtualPath),TextBox2.Text);
-					Server.Transfer("wfsmain1.aspx?target=");
+					if(!File.Exists(PathCS.FullPath(RootPath,VirtualPath)))
+						Server.Transfer("wfsmain1.aspx?target=");
 					break;
 				case "CutFile":
 					Session["CopyPath"] = PathCS.FullPath(RootPath,VirtualPath);

@@ -130,8 +130,8 @@ namespace WFS
 					string Image;
 					string ImageA;
 					// Drops RootPath except its last character, then uses forward slashes, which
-					// gives a site-relative target starting with a separator.
-					string TargetPath = HttpUtility.HtmlEncode(l_di.FullName.Substring(RootPath.Length - 1).Replace (Path.DirectorySeparatorChar, '/'));
+					// gives a site-relative target starting with a separator, URL-encoded for the query string.
+					string TargetPath = HttpUtility.UrlEncode(l_di.FullName.Substring(RootPath.Length - 1).Replace (Path.DirectorySeparatorChar, '/'));
 					string StatusName = EncodeStatusText(l_di.Name);
 					// Only folders that have subfolders get the clickable +/- toggle; the rest get
 					// a blank spacer of the same size.
@@ -196,7 +196,7 @@ namespace WFS
 			return space;
 		}
 
-		private static string EncodeStatusText(string text)
+		internal static string EncodeStatusText(string text)
 		{
 			// Escapes for a single-quoted JavaScript string first, then HTML-encodes, because the
 			// text sits inside an HTML attribute.

@@ -59,7 +59,8 @@ namespace WFS.Tests
 			return new Page(response.RequestMessage.RequestUri, response, response.Content.ReadAsByteArrayAsync().Result);
 		}
 
-		private static string Attribute(string tag, string name)
+		/// <summary>The HTML-decoded value of a double-quoted attribute of a tag, or null.</summary>
+		public static string Attribute(string tag, string name)
 		{
 			Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
 			return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;

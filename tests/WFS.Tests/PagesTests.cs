@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.IO.Compression;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace WFS.Tests
@@ -25,6 +27,10 @@ namespace WFS.Tests
 			return browser.Click(question, "ImageButton1", true, fields);
 		}
 
+		/// <summary>The first link whose mouse-over shows status, as the script reads it.</summary>
+		private static string Link(string html, string status) =>
+			Regex.Matches(html, "<a [^>]*>").Select(m => m.Value).FirstOrDefault(a => (Browser.Attribute(a, "onMouseover") ?? "").StartsWith("status='" + status + "';"));
+
 		[Fact]
 		public void EntryIsTheFramesetAndLogsTheLogin()
 		{
@@ -42,8 +48,8 @@ namespace WFS.Tests
 
 			string tree = browser.Get("wfstree1.aspx").Text;
 
-			Assert.Contains("href=\"wfsmain1.aspx?target=/tree\" target=\"wfsmain\"", tree);
-			Assert.Contains("href=\"wfsmain1.aspx?target=/tree/leaf\" target=\"wfsmain\"", tree);
+			Assert.Contains("href=\"wfsmain1.aspx?target=%2ftree\" target=\"wfsmain\"", tree);
+			Assert.Contains("href=\"wfsmain1.aspx?target=%2ftree%2fleaf\" target=\"wfsmain\"", tree);
 			Assert.Contains("試用版", tree);
 			Assert.Contains("速度制限：1KByte/s", tree);
 		}
@@ -54,11 +60,14 @@ namespace WFS.Tests
 			Directory.CreateDirectory(Top("list/sub"));
 			File.WriteAllText(Top("list/small.txt"), "1");
 			File.WriteAllText(Top("list/large.txt"), "12345");
+			using (FileStream big = File.Create(Top("list/big.iso")))
+				big.SetLength(3L << 30);
 
 			Page list = browser.Get("wfsmain1.aspx?target=list");
 			Assert.Equal("/list", list.Box("TextBox1"));
 			Assert.Contains("src=\"img/txt.gif\" border=0>large.txt</a>", list.Text);
 			Assert.Contains(">5 B<", list.Text);
+			Assert.Contains(">3GB<", list.Text);
 			Assert.Equal("/list/sub", browser.Get("wfsmain1.aspx?target=sub").Box("TextBox1"));
 			Assert.Equal("/list", browser.Get("wfsmain1.aspx?target=..").Box("TextBox1"));
 			Assert.Equal("/list/sub", browser.Get("wfsmain1.aspx?target=/list/sub").Box("TextBox1"));
@@ -69,6 +78,23 @@ namespace WFS.Tests
 			Assert.True(descending.IndexOf("data=\"large.txt\"") < descending.IndexOf("data=\"small.txt\""));
 			string ascending = browser.Get("wfsmain1.aspx?sorykey=RealSize ASC").Text;
 			Assert.True(ascending.IndexOf("data=\"small.txt\"") < ascending.IndexOf("data=\"large.txt\""));
+		}
+
+		[Fact]
+		public void NamesWithSignsAreLinkedFromTheListAndTheTree()
+		{
+			Directory.CreateDirectory(Top("C# & C++'s/inner"));
+			File.WriteAllText(Top("C# & C++'s/Rock & Roll's.txt"), "rock");
+
+			string folder = Link(browser.Get("wfsmain1.aspx?target=/").Text, "C# & C++\\'s");
+			Page inside = browser.Get(Browser.Attribute(folder, "href"));
+			Assert.Equal("/C# & C++'s", inside.Box("TextBox1"));
+			string file = Link(inside.Text, "Rock & Roll\\'s.txt");
+			Assert.Equal("rock", browser.Get(Browser.Attribute(file, "href")).Text);
+			string menu = Regex.Match(inside.Text, "<a href=\"wfsmenu1.aspx\\?type=file[^>]*>").Value;
+			Assert.Contains("ファイル名   : /C# & C++'s/Rock & Roll's.txt", browser.Get(Browser.Attribute(menu, "href")).Box("TextBox1"));
+			string tree = Link(browser.Get("wfstree1.aspx").Text, "C# & C++\\'s");
+			Assert.Equal("/C# & C++'s", browser.Get(Browser.Attribute(tree, "href")).Box("TextBox1"));
 		}
 
 		[Fact]
@@ -137,6 +163,13 @@ namespace WFS.Tests
 			Command("folder", "into", "ImageButton7");
 			Assert.True(Directory.Exists(Top("into/moved/inner")));
 			Assert.False(Directory.Exists(Top("moved")));
+
+			Directory.CreateDirectory(Top("loop/sub"));
+			Command("folder", "loop", "ImageButton6");
+			browser.Get("wfsmain1.aspx?target=/loop");
+			Page refused = browser.Click(browser.Click(browser.Get("wfsmenu1.aspx?type=folder&target=sub"), "ImageButton7", true), "ImageButton1", true);
+			Assert.StartsWith("貼付け先は、コピー元のフォルダの中です。", refused.Box("TextBox1"));
+			Assert.False(Directory.Exists(Top("loop/sub/loop")));
 		}
 
 		[Fact]
@@ -173,6 +206,7 @@ namespace WFS.Tests
 			Assert.Equal("down", download.Text);
 			Assert.Equal("attachment; filename=down.txt", string.Join("", download.Response.Content.Headers.GetValues("content-disposition")));
 			Assert.StartsWith("目的のファイルは利用できないファイル名です。", browser.Get("download1.aspx?target=none.txt").Text);
+
 			// three chunks of the session's 1000 bytes a second: one a second
 			File.WriteAllText(Top("slow.txt"), new string('s', 2500));
 			Stopwatch watch = Stopwatch.StartNew();
