@@ -37,12 +37,12 @@ namespace WFS{
 
 		//クリックされた時の処理
 		private void Button1_Click(object sender, System.EventArgs e){
-			Server.Transfer("searchmain1.aspx?target="+ TextBox1.Text);
+			Server.Transfer("searchmain1.aspx?target="+ HttpUtility.UrlEncode(TextBox1.Text));
 		}
 
 		//Enterが押された時の処理
 		private void TextBox1_Change(object sender, System.EventArgs e){
-			Server.Transfer("searchmain1.aspx?target="+ TextBox1.Text);
+			Server.Transfer("searchmain1.aspx?target="+ HttpUtility.UrlEncode(TextBox1.Text));
 		}
 	}
 }

@@ -79,9 +79,9 @@ namespace WFS
 				// フォルダの作成
 				if(dir1.Name.IndexOf(Target)>=0)
 				{
-					string subPath = dir1.FullName.Replace(PathCS.FullPath(RootPath, VirtualPath),"").Replace(Path.DirectorySeparatorChar, '/');
-					DataFolder += "<tr><td nowrap width=30><a href=\"wfsmenu1.aspx?type=folder&target=" + subPath + "\"><img src=\"img/menu_fo16.gif\" border=0></a></td>";
-					DataFolder += "<td nowrap width=100%><a href=\"wfsmain1.aspx?target=/" + subPath + "\"><img src=\"img/folder16.gif\" border=0>" + dir1.Name + "</a>";
+					string subPath = dir1.FullName.Replace(RootPath,"").Replace(Path.DirectorySeparatorChar, '/');
+					DataFolder += "<tr><td nowrap width=30><a href=\"wfsmenu1.aspx?type=folder&target=" + HttpUtility.UrlEncode(subPath) + "\"><img src=\"img/menu_fo16.gif\" border=0></a></td>";
+					DataFolder += "<td nowrap width=100%><a href=\"wfsmain1.aspx?target=" + HttpUtility.UrlEncode("/" + subPath) + "\"><img src=\"img/folder16.gif\" border=0>" + HttpUtility.HtmlEncode(dir1.Name) + "</a>";
 					DataFolder += "</td><td> </td><td> </td><td>" + dir1.LastWriteTime + "</td></tr>";
 				}
 				// ファイルを一覧
@@ -104,9 +104,9 @@ namespace WFS
 			{
 				if(fi.Name.IndexOf(Target)>=0)
 				{
-					strLocal += "<tr><td width=30><a href=\"wfsmenu1.aspx?type=file&target=" + fi.Name + "\"><img src=\"img/menu_fi16.gif\" border=0></a></td>";
-					strLocal += "<td><a href=\"download1.aspx?target=" + di1.FullName.Replace(Server.MapPath((string)Session["RootURL"]),"").Replace("\\","/") + "/" + fi.Name + "\">";
-					strLocal += ResponseIcon(fi.Extension) + fi.Name + "</a>";
+					strLocal += "<tr><td width=30><a href=\"wfsmenu1.aspx?type=file&target=" + HttpUtility.UrlEncode(fi.Name) + "\"><img src=\"img/menu_fi16.gif\" border=0></a></td>";
+					strLocal += "<td><a href=\"download1.aspx?target=" + HttpUtility.UrlEncode(di1.FullName.Replace(Server.MapPath((string)Session["RootURL"]),"").Replace("\\","/") + "/" + fi.Name) + "\">";
+					strLocal += ResponseIcon(fi.Extension) + HttpUtility.HtmlEncode(fi.Name) + "</a>";
 					if(DateTime.Compare(fi.LastWriteTime,dt_now.AddDays(-7.0)) > 0)
 					{
 						strLocal += "<img src=\"img/new.gif\" border=0 width=16 heigth=16>";

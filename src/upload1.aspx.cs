@@ -30,7 +30,7 @@ namespace WFS
 			PathCS = new path1(RootPath, VirtualPath, Target);
 			VirtualPath = PathCS.CreateNewVirtualPath(VirtualPath, Target);
 
-			IPHostEntry iphe = Dns.GetHostByAddress(Request.UserHostAddress);
+			IPHostEntry iphe = PathCS.GetHostByAddress(Request.UserHostAddress);
 
 			TextBox1.Text = VirtualPath;
 			if(this.Page.IsPostBack)
@@ -108,10 +108,10 @@ namespace WFS
 					}				
 
 					TextBox2.Text = "アップロード完了。\r\n" + fn + " (　" + strSize + "　) がアップロードされました\r\nメインウィンドウの「最新の情報に更新」ボタンまたは、「閉じる」ボタンをクリックして、アップロードしたファイルを確認してください。\r\n";
-					IPHostEntry iphe = Dns.GetHostByAddress(Request.UserHostAddress);
+					IPHostEntry iphe = PathCS.GetHostByAddress(Request.UserHostAddress);
 					DateTime Dt_Now = DateTime.Now;
-					string nowDateString = Dt_Now.Date.ToString().Substring(0,7).Replace("/","");
-					PathCS.RecLog(Server.MapPath("./log/").ToString() + nowDateString + ".log" , ":" + Dt_Now.Date.ToString().Substring(0,10) + " " + Dt_Now.TimeOfDay.ToString().Substring(0,8) + " :UP :IP " + Request.UserHostAddress + " :UserHost " + iphe.HostName + " :" + PathCS.FullPath(RootPath, VirtualPath));
+					string nowDateString = Dt_Now.ToString("yyyyMM", System.Globalization.CultureInfo.InvariantCulture);
+					PathCS.RecLog(Server.MapPath("./log/").ToString() + nowDateString + ".log" , ":" + Dt_Now.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + " " + Dt_Now.TimeOfDay.ToString().Substring(0,8) + " :UP :IP " + Request.UserHostAddress + " :UserHost " + iphe.HostName + " :" + PathCS.FullPath(RootPath, VirtualPath));
 				}
 				catch(Exception exc)
 				{

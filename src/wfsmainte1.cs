@@ -23,7 +23,7 @@ namespace WFS
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			IPHostEntry hostname = Dns.GetHostByAddress(Request.UserHostAddress);
+			IPHostEntry hostname = new path1().GetHostByAddress(Request.UserHostAddress);
 
 			TextBox2.Text	= "管理者用設定画面へ移行するために、管理者用パスワードを入力してください。\r\n" + Request.UserHostAddress + "\r\n" + hostname.HostName + "\r\n" + Request.UserAgent + "\r\n";
 		}

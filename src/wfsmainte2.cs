@@ -47,6 +47,9 @@ namespace WFS
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			if( IsPostBack ){
+				if( Session["Pass"] == null ){	//パスワードを確認していないセッション
+					Response.End();
+				}
 				TextBox2.Text = Regex.Replace(TextBox2.Text, @"[\\/:,;*?""<>|]", "_");
 				return;
 			}

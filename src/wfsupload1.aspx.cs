@@ -23,7 +23,7 @@ namespace WFS
 		private string RootPath;
 		private string Target;
 		private string VirtualPath;
-		public static ArrayList PendingUploads = new ArrayList();
+		public ArrayList PendingUploads;	//保存待ちのファイル（セッションごと）
 		public ArrayList files = new ArrayList();
 		protected System.Web.UI.WebControls.TextBox TextBox2;
 		protected System.Web.UI.HtmlControls.HtmlInputFile FindFile;
@@ -36,8 +36,13 @@ namespace WFS
 			Target = Request.QueryString["target"];
 			PathCS = new path1(RootPath, VirtualPath, Target);
 			VirtualPath = PathCS.CreateNewVirtualPath(VirtualPath, Target);
+			if(Session["PendingUploads"] == null)
+			{
+				Session["PendingUploads"] = new ArrayList();
+			}
+			PendingUploads = (ArrayList)Session["PendingUploads"];
 
-			IPHostEntry iphe = Dns.GetHostByAddress(Request.UserHostAddress);
+			IPHostEntry iphe = PathCS.GetHostByAddress(Request.UserHostAddress);
 
 			TextBox2.Text = VirtualPath;
 			if(this.Page.IsPostBack)
@@ -88,7 +93,7 @@ namespace WFS
 			if (ListBox1.Items.Count>0 && ListBox1.SelectedIndex >= 0)
 			{
 				PendingUploads.RemoveAt(ListBox1.SelectedIndex);
-				ListBox1.Items.Remove(ListBox1.SelectedItem.Text); 
+				ListBox1.Items.RemoveAt(ListBox1.SelectedIndex); 
 			}
 		}
 

@@ -20,7 +20,10 @@ namespace WFS.Tests
 		{
 			Assert.EndsWith("/wfsmainte1.aspx", Login("wrong").Url.AbsolutePath);
 			Assert.Equal("", browser.Get("wfsmainte2.aspx").Text);
-			Assert.EndsWith("/wfsmainte2.aspx", Login("test").Url.AbsolutePath);
+			Page settings = Login("test");
+			Assert.EndsWith("/wfsmainte2.aspx", settings.Url.AbsolutePath);
+			// the settings page posted back from a session that never gave the password
+			Assert.Equal("", new Browser(site).Click(settings, "Button2").Text);
 		}
 
 		[Fact]

@@ -31,9 +31,11 @@ namespace WFS.Tests
 			Page found = browser.Click(browser.Get("search1.aspx"), "Button1", fields: Box("needle"));
 
 			Assert.Equal("needle の検索結果", found.Box("TextBox1"));
-			Assert.Contains("href=\"wfsmain1.aspx?target=/needle folder\"", found.Text);
-			Assert.Contains("href=\"download1.aspx?target=/hay/needle.txt\"", found.Text);
+			Assert.Contains("href=\"wfsmain1.aspx?target=%2fneedle+folder\"", found.Text);
+			Assert.Contains("href=\"download1.aspx?target=%2fhay%2fneedle.txt\"", found.Text);
 			Assert.Equal("found", browser.Get("download1.aspx?target=/hay/needle.txt").Text);
+			browser.Get("wfsmain1.aspx?target=/hay");
+			Assert.Contains("href=\"wfsmain1.aspx?target=%2fneedle+folder\"", browser.Click(browser.Get("search1.aspx"), "Button1", fields: Box("needle")).Text);
 
 			Page empty = browser.Click(browser.Get("search1.aspx"), "Button1", fields: Box(""));
 			Assert.Equal("検索BOXに検索文字列を入力してください", empty.Box("TextBox1"));
@@ -58,7 +60,7 @@ namespace WFS.Tests
 		[Fact]
 		public void MultiUploadSavesTheListedFiles()
 		{
-			Directory.CreateDirectory(site.PathOf("Top/multi"));
+			Directory.CreateDirectory(site.PathOf("Top/multi/other"));
 			browser.Get("wfsmain1.aspx?target=/multi");
 			var upload = new Dictionary<string, string> { ["__EVENTTARGET"] = "Upload" };
 			Page form = browser.Get("wfsupload1.aspx");
@@ -70,11 +72,17 @@ namespace WFS.Tests
 			Assert.Contains("<option value=\"two.txt\">", form.Text);
 			form = browser.Click(form, "RemvFile", fields: new Dictionary<string, string> { ["ListBox1"] = "one.txt" }, files: NoFile);
 			Assert.DoesNotContain("<option value=\"one.txt\">", form.Text);
+			// another session's list at the same time
+			var other = new Browser(site);
+			other.Get("wfsmain1.aspx?target=/multi/other");
+			Page theirs = other.Click(other.Get("wfsupload1.aspx"), "AddFile", files: FileField("FindFile", "three.txt", "three"));
 			Page done = browser.Click(form, null, fields: upload, files: NoFile);
 
 			Assert.Contains("1 file(s) uploaded", done.Box("TextBox1"));
 			Assert.Equal("two", File.ReadAllText(site.PathOf("Top/multi/two.txt")));
 			Assert.False(File.Exists(site.PathOf("Top/multi/one.txt")));
+			Assert.Contains("1 file(s) uploaded", other.Click(theirs, null, fields: upload, files: NoFile).Box("TextBox1"));
+			Assert.Equal("three", File.ReadAllText(site.PathOf("Top/multi/other/three.txt")));
 		}
 	}
 }
