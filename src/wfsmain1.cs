@@ -335,98 +335,61 @@ namespace WFS
 
 
 		private string ResponseIcon(string str){
-			Hashtable intTable;
-
-			if( TableRegistry.SecondTable==null){
-
-				intTable = new Hashtable(48 ,0.5f);
-				intTable.Add(".asa",0);
-				intTable.Add(".asax",1);
-				intTable.Add(".asp",2);
-				intTable.Add(".aspx",3);
-				intTable.Add(".avi",4);
-				intTable.Add(".mpg",5);
-				intTable.Add(".wmv",6);
-				intTable.Add(".wma",7);
-				intTable.Add(".bmp",8);
-				intTable.Add(".doc",9);
-				intTable.Add(".exe",10);
-				intTable.Add(".gif",11);
-				intTable.Add(".png",12);
-				intTable.Add(".htm",13);
-				intTable.Add(".html",14);
-				intTable.Add(".jpeg",15);
-				intTable.Add(".jpg",16);
-				intTable.Add(".lzh",17);
-				intTable.Add(".mdb",18);
-				intTable.Add(".msi",19);
-				intTable.Add(".txt",20);
-				intTable.Add(".xls",21);
-				intTable.Add(".zip",22);
-		
-				TableRegistry.SecondTable	=	intTable;
-			}else{
-				intTable	=	TableRegistry.SecondTable;
-			}
-
-	
-
 			string result	=	"";
-			object iconIndex	=	intTable[str.ToLower()];
 
 			//レスポンスが必要な拡張子へのレスポンス
-			switch( iconIndex==null ? -1 : (int)iconIndex ){
-				case	0:
-				case	1:
+			switch( str.ToLower() ){
+				case	".asa":
+				case	".asax":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/asa.gif\" border=0>";
 					break;
-				case	2:
-				case	3:
+				case	".asp":
+				case	".aspx":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/asp.gif\" border=0>";
 					break;
-				case	4:
-				case	5:
-				case	6:
-				case	7:
+				case	".avi":
+				case	".mpg":
+				case	".wmv":
+				case	".wma":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/avi.gif\" border=0>";
 					break;
-				case	8:
+				case	".bmp":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/bmp.gif\" border=0>";
 					break;
-				case	9:
+				case	".doc":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/doc.gif\" border=0>";
 					break;
-				case	10:
+				case	".exe":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/exe.gif\" border=0>";
 					break;
-				case	11:
-				case	12:
+				case	".gif":
+				case	".png":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/gif.gif\" border=0>";
 					break;
-				case	13:
-				case	14:
+				case	".htm":
+				case	".html":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/htm.gif\" border=0>";
 					break;
-				case	15:
-				case	16:
+				case	".jpeg":
+				case	".jpg":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/jpg.gif\" border=0>";
 					break;
-				case	17:
+				case	".lzh":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/lzh.gif\" border=0>";
 					break;
-				case	18:
+				case	".mdb":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/mdb.gif\" border=0>";
 					break;
-				case	19:
+				case	".msi":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/msi.gif\" border=0>";
 					break;
-				case	20:
+				case	".txt":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/txt.gif\" border=0>";
 					break;
-				case	21:
+				case	".xls":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/xls.gif\" border=0>";
 					break;
-				case	22:
+				case	".zip":
 					result	=	"<img id=\"i" + conid.ToString() + "\" src=\"img/zip16.gif\" border=0>";
 					break;
 				default:
