@@ -35,7 +35,7 @@ namespace WFS{
 			if (!System.IO.File.Exists(Server.MapPath("./") + "wfs.cfg")){
 
 				string zerocode="test\r\nnormal.txt\r\nTop\r\nempty.gif\r\n\r\n\r\n1000\r\n10pt\r\nupload1.aspx\r\n\r\n\r\n\r\n\r\n\r\n";
-				StreamWriter sw=new StreamWriter(Server.MapPath("./").ToString()+"wfs.cfg",false);
+				StreamWriter sw=new StreamWriter(Server.MapPath("./")+"wfs.cfg",false);
 				sw.Write(zerocode);
 				sw.Close();
 			}
@@ -45,7 +45,7 @@ namespace WFS{
 
 
 			//設定ファイル整理
-			System.IO.StreamReader sr=new System.IO.StreamReader(Server.MapPath("./").ToString()+"wfs.cfg",System.Text.Encoding.Default);
+			System.IO.StreamReader sr=new System.IO.StreamReader(Server.MapPath("./")+"wfs.cfg",System.Text.Encoding.Default);
 			string read="";
 			ArrayList al = new ArrayList();
 			while(read!=null){
@@ -82,8 +82,8 @@ namespace WFS{
 
 
 
-			string extra=(string)(string)al[2];	//ディレクトリ名
-			string absolutePath = (string)Server.MapPath("./"+extra);		//ベースディレクトリの絶対パス
+			string rootFolderName=(string)al[2];	//ディレクトリ名
+			string absolutePath = Server.MapPath("./"+rootFolderName);		//ベースディレクトリの絶対パス
 			//ディレクトリが存在し、親の絶対パスの最終行が"\"じゃない->パスの最終行に"\"を加算
 			if(System.IO.Directory.Exists(absolutePath) &&
 				(absolutePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)>0 &&
@@ -94,14 +94,14 @@ namespace WFS{
 			try{
 				if( !System.IO.Directory.Exists(absolutePath) ){System.IO.Directory.CreateDirectory(absolutePath);}
 			}catch{
-				throw new ApplicationException(extra + "フォルダを作成できません。アクセス権を設定してください。");
+				throw new ApplicationException(rootFolderName + "フォルダを作成できません。アクセス権を設定してください。");
 			}
 
 
 			//ログフォルダ作成
 			try{
-				if(!System.IO.Directory.Exists(Server.MapPath("./log").ToString())){
-					System.IO.Directory.CreateDirectory(Server.MapPath("./log").ToString());
+				if(!System.IO.Directory.Exists(Server.MapPath("./log"))){
+					System.IO.Directory.CreateDirectory(Server.MapPath("./log"));
 				}
 			}catch{
 				throw new ApplicationException("/logフォルダを作成できません。アクセス権を設定してください。");
@@ -135,7 +135,7 @@ namespace WFS{
 
 
 				//設定ファイル整理
-				System.IO.StreamReader sr=new System.IO.StreamReader(Server.MapPath("./").ToString()+"wfs.cfg",System.Text.Encoding.Default);
+				System.IO.StreamReader sr=new System.IO.StreamReader(Server.MapPath("./")+"wfs.cfg",System.Text.Encoding.Default);
 				string read="";
 				ArrayList al = new ArrayList();
 				while(read!=null){

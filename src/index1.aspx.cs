@@ -27,7 +27,7 @@ namespace WFS {
 			data = ":Login :IP " + Request.UserHostAddress + " :UserHost " + result.HostName + " :UserAgent " + Request.UserAgent;
 
 			//ログ出力
-			PathCS.RecLog(Server.MapPath("./log/").ToString() + savepass + ".log",":"+dt.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)+" "+ dt.TimeOfDay.ToString().Substring(0,8) + " " + data);
+			PathCS.RecLog(Server.MapPath("./log/") + savepass + ".log",":"+dt.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)+" "+ dt.TimeOfDay.ToString().Substring(0,8) + " " + data);
 		}
 
 		#region Web フォーム デザイナで生成されたコード

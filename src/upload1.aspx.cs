@@ -111,7 +111,7 @@ namespace WFS
 					IPHostEntry iphe = PathCS.GetHostByAddress(Request.UserHostAddress);
 					DateTime Dt_Now = DateTime.Now;
 					string nowDateString = Dt_Now.ToString("yyyyMM", System.Globalization.CultureInfo.InvariantCulture);
-					PathCS.RecLog(Server.MapPath("./log/").ToString() + nowDateString + ".log" , ":" + Dt_Now.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + " " + Dt_Now.TimeOfDay.ToString().Substring(0,8) + " :UP :IP " + Request.UserHostAddress + " :UserHost " + iphe.HostName + " :" + PathCS.FullPath(RootPath, VirtualPath));
+					PathCS.RecLog(Server.MapPath("./log/") + nowDateString + ".log" , ":" + Dt_Now.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + " " + Dt_Now.TimeOfDay.ToString().Substring(0,8) + " :UP :IP " + Request.UserHostAddress + " :UserHost " + iphe.HostName + " :" + PathCS.FullPath(RootPath, VirtualPath));
 				}
 				catch(Exception exc)
 				{

@@ -102,7 +102,7 @@ namespace WFS
 				//ファイルの数だけforで回る
 				for(int i=0;i<files.Length;i++){
 					DropDownList1.Items.Add(files[i].Name);
-					if( files[i].Name.ToString()==(string)al[1] )
+					if( files[i].Name==(string)al[1] )
 						DropDownList1.SelectedIndex	= i;
 				}
 
@@ -116,7 +116,7 @@ namespace WFS
 
 				for(int i=0;i<files2.Length;i++){
 					DropDownList2.Items.Add(files2[i].Name);
-					if( files2[i].Name.ToString()==(string)al[3] )
+					if( files2[i].Name==(string)al[3] )
 						DropDownList2.SelectedIndex	= i;
 				}
 
