@@ -182,7 +182,7 @@ namespace WFS
 
 				string zipname = Server.MapPath("./tempzip/") + Guid.NewGuid().ToString() + ".zip";	//tempのファイル名（ダウンロードごとに別の名前）
 
-				string result = ZipUtility.ZipArchive(zipname , PathCS.FullPath(RootPath , VirtualPath));
+				ZipUtility.ZipArchive(zipname , PathCS.FullPath(RootPath , VirtualPath));
 
 				//tempZipファイルのFileInfo
 				FileInfo sourceFileinfo = new FileInfo(zipname);

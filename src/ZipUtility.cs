@@ -94,10 +94,9 @@ namespace WFS
 			}
 
 			// ZIP32j.dllのバージョンを取得
-			ushort ver;
 			try
 			{
-				ver = ZipGetVersion();
+				ZipGetVersion();
 			}
 			catch
 			{

@@ -93,7 +93,6 @@ namespace WFS{
 					Target = "";
 					VirtualPath = "/";
 				}else{
-					Target = Target;
 					VirtualPath = "/";
 				}
 			}else if ( Target == ".." ){
@@ -122,7 +121,6 @@ namespace WFS{
 					VirtualPath = "/";
 
 				}else{
-					Target = Target;
 					VirtualPath = "/";
 
 				}

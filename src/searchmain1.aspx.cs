@@ -58,7 +58,6 @@ namespace WFS
 				DataFile = "";
                 
 				DirectoryInfo dir = new DirectoryInfo(RootPath);
-				DirectoryInfo[] dirs = dir.GetDirectories();
 
 				DataFile = SearchFile(dir);
 
@@ -99,7 +98,6 @@ namespace WFS
 			// ファイルを一覧にしたテーブルを作る
 			string strLocal = "";
 			DateTime dt_now = DateTime.Now;
-			string timeOfDay = dt_now.TimeOfDay.ToString();
 			foreach(FileInfo fi in di1.GetFiles())
 			{
 				if(fi.Name.IndexOf(Target)>=0)

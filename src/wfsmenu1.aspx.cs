@@ -97,9 +97,8 @@ namespace WFS
 		}
 		#endregion
 		
-		private void OpenFolderMenu(string str,string target)//フォルダ
+		private void OpenFolderMenu(string path,string target)//フォルダ
 		{
-			string path = str;
 			if(path == RootPath)//表示しているディレクトリがRootPathと同じなら
 			{
 				ImageButton4.Visible = false;//"ImageButton4"を表示しない
@@ -126,9 +125,8 @@ namespace WFS
 			TextBox1.Text = TextBox1.Text +"最終アクセス   : " + System.IO.Directory.GetLastAccessTime(path) + "\r";
 		}
 
-		private void OpenFileMenu(string str ,string target)//ファイル
+		private void OpenFileMenu(string path ,string target)//ファイル
 		{
-			string path = str;//パスを代入
 			ImageButton3.Visible = false;//"ImageButton3"を表示しない
 			ImageButton7.Visible = false;//"ImageButton7"を表示しない
 			Label3.Visible = false;//"Label3"を表示しない
