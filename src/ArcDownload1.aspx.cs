@@ -72,19 +72,19 @@ namespace WFS
 				length = (length+500) / 1000;
 				unit++;
 			}
-			string strogechara="";
+			string displayLength="";
 			switch (unit){
-				case 1:strogechara=length + "K Byte";break;
-				case 2:strogechara=length + "M Byte";break;
-				case 3:strogechara=length + "G Byte";break;
-				case 4:strogechara=length + "T Byte";break;
-				default:strogechara=System.Convert.ToString(info.Length) + " Byte";break;
+				case 1:displayLength=length + "K Byte";break;
+				case 2:displayLength=length + "M Byte";break;
+				case 3:displayLength=length + "G Byte";break;
+				case 4:displayLength=length + "T Byte";break;
+				default:displayLength=System.Convert.ToString(info.Length) + " Byte";break;
 			}
 
 
 
 			TextBox2.Text = "ファイル名   : " + TextBox1.Text + "\r\n";
-			TextBox2.Text = TextBox2.Text + "容  量       : " + strogechara + "\r\n";
+			TextBox2.Text = TextBox2.Text + "容  量       : " + displayLength + "\r\n";
 			TextBox2.Text = TextBox2.Text + "属  性       : " + info.Attributes + "\r\n";
 			TextBox2.Text = TextBox2.Text + "登 録 日 時  : " + info.CreationTime + "\r\n";
 			TextBox2.Text = TextBox2.Text + "最終アクセス : " + info.LastAccessTime + "\r\n";

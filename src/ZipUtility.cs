@@ -123,7 +123,7 @@ namespace WFS
 			StringBuilder output = new StringBuilder(512);
             
 			// アクセスを行う
-			long res = Zip(IntPtr.Zero, "-rSju " + archiveFile + " " + FileName, output, 512);
+			long res = Zip(IntPtr.Zero, "-rSju " + archiveFile + " " + FileName, output, output.Capacity);
 			if(res != 0)
 			{
 				throw new ApplicationException("書庫の作成に失敗しました。\r\n\r\n" + output.ToString());

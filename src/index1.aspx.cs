@@ -20,14 +20,14 @@ namespace WFS {
 			DateTime dt = System.DateTime.Now;
 
 			//ログファイル名生成
-			string savepass, data;
-			savepass = dt.ToString("yyyyMM", System.Globalization.CultureInfo.InvariantCulture);	//yyyymmフォーマット
+			string logFileName, data;
+			logFileName = dt.ToString("yyyyMM", System.Globalization.CultureInfo.InvariantCulture);	//yyyymmフォーマット
 
 			//データ生成
 			data = ":Login :IP " + Request.UserHostAddress + " :UserHost " + result.HostName + " :UserAgent " + Request.UserAgent;
 
 			//ログ出力
-			PathCS.RecLog(Server.MapPath("./log/") + savepass + ".log",":"+dt.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)+" "+ dt.TimeOfDay.ToString().Substring(0,8) + " " + data);
+			PathCS.RecLog(Server.MapPath("./log/") + logFileName + ".log",":"+dt.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)+" "+ dt.TimeOfDay.ToString().Substring(0,8) + " " + data);
 		}
 
 		#region Web フォーム デザイナで生成されたコード

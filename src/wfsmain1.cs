@@ -62,8 +62,8 @@ namespace WFS
 			this.PathCS		= new path1();		//path1クラスインスタンスの作成
 
 			try{
-				DirectoryInfo myUploadFolder	= new DirectoryInfo(Server.MapPath("./tempzip") );
-				FileInfo[] myFile				= myUploadFolder.GetFiles();
+				DirectoryInfo tempZipFolder	= new DirectoryInfo(Server.MapPath("./tempzip") );
+				FileInfo[] myFile				= tempZipFolder.GetFiles();
 
 				for(int i=0;i<myFile.Length;i++){
 					if(myFile[i].CreationTime.AddHours(7) < DateTime.Now){
